@@ -1,6 +1,5 @@
 using Azure.Core;
 using Azure.Identity;
-using MSATools.Extensions;
 using Microsoft.Graph;
 using Microsoft.Graph.Me.Calendars;
 using Microsoft.Graph.Me.Calendars.Item.Events;
@@ -100,8 +99,9 @@ namespace MSATools.Graph
             
 
             // The client uses the credential built above, so calls made through it share the same
-            // sign-in and token cache.
-            _userClient=new GraphServiceClient(_deviceCodeCredential, settings.GraphUserScopes);
+            // sign-in and token cache. An empty BaseUrl keeps the client's own Graph address.
+            _userClient=new GraphServiceClient(_deviceCodeCredential, settings.GraphUserScopes,
+                string.IsNullOrEmpty(settings.BaseUrl) ? null : settings.BaseUrl);
         }
 
         /// <summary>
@@ -245,6 +245,11 @@ namespace MSATools.Graph
         public string? ClientSecret { get; set; }
         public string? TenantId { get; set; }
         public string[]? GraphUserScopes { get; set; }
+        /// <summary>
+        /// Optional Graph service address, for example http://127.0.0.1:5080/v1.0; empty means
+        /// the real service.
+        /// </summary>
+        public string? BaseUrl { get; set; }
 
         public static GraphSettings? LoadSettingsFromFile()
         {

@@ -786,7 +786,11 @@ namespace MSATools.Importers.Generic
         }
 
         [Index(83)]
-        public string Weekend_Misc { get; set; }
+        public string Weekend_Misc
+        {
+            get { return HistoryWeek.WeekendMeeting.Miscellaneous; }
+            set { HistoryWeek.WeekendMeeting.Miscellaneous = value; }
+        }
 
         [Ignore]
         public bool Meeting

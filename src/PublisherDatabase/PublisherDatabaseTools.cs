@@ -36,7 +36,7 @@ namespace MSATools.PublisherDatabase
         {
             string filePathXml = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "Meeting Schedule Assistant\\MSA_PublisherDatabase.XML");
             XDocument doc = XDocument.Load(filePathXml);
-            XNamespace ns = XNamespace.Get(@"http://www.dranelia.co.uk/msa");
+            XNamespace ns = XNamespace.Get(@"http://www.schedulingapp.example/msa");
             // Returns null rather than an empty list when the document has no root.
             if (doc.Root != null)
             {
@@ -127,7 +127,7 @@ namespace MSATools.PublisherDatabase
 			return (bResult);
 		}
 
-		public bool AddPublisher(string strName, string strNotes, Gender eGender, Appointed eAppointedAs, Serving eServingAs, bool bUseForDemonstrations, bool bAvailableMidweek, bool bAvailableWeekend, DateTime[] listDatesNotAvailable)
+		public bool AddPublisher(string strName, string strNotes, Gender eGender, Appointed eAppointedAs, Serving eServingAs, bool bUseForDemonstrations, bool bAvailableMidweek, bool bAvailableWeekend, DateTime[]? listDatesNotAvailable = null)
 		{
 			try
 			{

@@ -45,9 +45,9 @@ namespace MSATools.PublisherDatabase.DefaultExclusions
             
             if (existingItem == null)
             {
-                // NoExclusions is never stored; the absence of an item already means no
+                // None is never stored; the absence of an item already means no
                 // exclusions.
-                if (eExcludeMode == DefaultExcludeMode.NoExclusions)
+                if (eExcludeMode == DefaultExcludeMode.None)
                 {
                     return;
                 }
@@ -62,9 +62,9 @@ namespace MSATools.PublisherDatabase.DefaultExclusions
             }
             else
             {
-                if (eExcludeMode == DefaultExcludeMode.NoExclusions)
+                if (eExcludeMode == DefaultExcludeMode.None)
                 {
-                    // Switching back to NoExclusions removes the item to keep that rule.
+                    // Switching back to None removes the item to keep that rule.
                     _DefaultExclusionItems.Remove(existingItem);
                     return;
                 }

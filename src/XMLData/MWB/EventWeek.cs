@@ -444,13 +444,13 @@ namespace MSATools.XMLData.MWB
                                     strItemBody += Environment.NewLine;
                                 bNL = true;
                                 AddToEventItemBody(ref strItemBody, strLabelArray[i - 1], oSettings);
-                                // Teaching.Names is indexed by class, so it needs at least
-                                // NumClasses entries.
-                                if (_Teaching != null && _Teaching.Names[i - 1] != string.Empty)
+                                // Teaching.Names is indexed by class; a teaching part without
+                                // names has no name for any class and adds no line.
+                                if (_Teaching != null && !string.IsNullOrEmpty(_Teaching.Names?[i - 1]))
                                 {
                                     AddToEventItemBody(ref strItemBody, "IDS_TPL_MWB_GOOGLE_DISCUSSION", oSettings, _Teaching.Theme, _Teaching.Time.ToString(), _Teaching.Names[i - 1], _Teaching.SourceMaterial);
                                 }
-                                if (_Teaching2 != null && _Teaching2.Names[i - 1] != string.Empty)
+                                if (_Teaching2 != null && !string.IsNullOrEmpty(_Teaching2.Names?[i - 1]))
                                 {
                                     AddToEventItemBody(ref strItemBody, "IDS_TPL_MWB_GOOGLE_DISCUSSION", oSettings, _Teaching2.Theme, _Teaching2.Time.ToString(), _Teaching2.Names[i - 1], _Teaching2.SourceMaterial);
                                 }
