@@ -23,7 +23,7 @@ public abstract class TestBase : IDisposable
             Environment.SetEnvironmentVariable(name, Directory.CreateDirectory(Path.Combine(Dir, sub)).FullName + "/");
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Environment.SetEnvironmentVariable("MSATOOLS_Settings__BaseUrl", null);
         Directory.Delete(Dir, true);
