@@ -106,10 +106,12 @@ internal class GmailHelper
             msg.Cc.Add(MailboxAddress.Parse(From));
             msg.Subject = Subject;
 
-            // Opens the file here; a missing path throws, and the method then returns false.
+            // Opens the file here; a missing path throws, and the method then returns false. The
+            // stream is closed when the method leaves, whether the send succeeds or throws.
+            using var attachmentStream = System.IO.File.OpenRead(Attachment);
             MimePart attachment = new("application", "zip")
             {
-                Content = new MimeContent(System.IO.File.OpenRead(Attachment), ContentEncoding.Default),
+                Content = new MimeContent(attachmentStream, ContentEncoding.Default),
                 ContentDisposition = new ContentDisposition(ContentDisposition.Attachment),
                 ContentTransferEncoding = ContentEncoding.Base64,
 	            FileName = System.IO.Path.GetFileName(Attachment)

@@ -948,6 +948,7 @@ internal class ImporterTools
                      historyWeek.WeekendMeeting.AwaySpeaker2,
                      historyWeek.WeekendMeeting.Interpreter,
                      historyWeek.WeekendMeeting.PrayerOpen,
+                     historyWeek.WeekendMeeting.PrayerClose,
                      historyWeek.WeekendMeeting.WTConductor,
                      historyWeek.WeekendMeeting.WTReader,
                      historyWeek.WeekendMeeting.WTBibleVersesReader

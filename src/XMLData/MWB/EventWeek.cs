@@ -433,12 +433,11 @@ namespace MSATools.XMLData.MWB
                         var bNL = false;
                         for (int i = 1; i <= _Classes.NumClasses; i++)
                         {
-                            // The constructor always creates both Teaching objects, so this test
-                            // is normally true and each class heading is printed even with no
-                            // talks. A line break goes between classes but not before the first
-                            // one.
+                            // A class heading is printed only when the class has a student talk
+                            // or a teaching name. A line break goes between classes but not before
+                            // the first one.
                             if (lstClasses[i - 1].StudentTalks.All(s => s.Student == string.Empty) == false
-                                || _Teaching != null || _Teaching2 != null)
+                                || !string.IsNullOrEmpty(_Teaching?.Names?[i - 1]) || !string.IsNullOrEmpty(_Teaching2?.Names?[i - 1]))
                             {
                                 if (bNL)
                                     strItemBody += Environment.NewLine;
@@ -660,14 +659,16 @@ namespace MSATools.XMLData.MWB
             {
                 bTFGW = false;
             }
-            // With no students assigned, the section is kept only if Teaching has at least one
-            // name. Teaching2 is not checked here, although the body builder does print it.
+            // With no students assigned, the section is kept only if Teaching or Teaching2 has at
+            // least one name.
             if (lstClasses.All(t => t.StudentTalks.All(s => s.Student == string.Empty)) == true )
             {
                 if(_Teaching == null || _Teaching.Names == null)
                     bAYFM = false;
                 else if(_Teaching.Names.All(t => t == string.Empty))
                     bAYFM = false;
+                if (_Teaching2?.Names?.Any(t => !string.IsNullOrEmpty(t)) == true)
+                    bAYFM = true;
             }
             // Living as Christians is dropped only when every item name and the study conductor
             // are all empty.

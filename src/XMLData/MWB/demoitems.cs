@@ -92,9 +92,7 @@ namespace MSATools.XMLData.MWB
                     strOutput += oParticipant.Name;
                 }
 
-                // The closing bracket depends on NumDemos, not the list length; if the count
-                // differs from Demos.Count, the last bracket is not closed or one closes early.
-                if (i == this._NumDemos - 1)    // If last demo, close bracket ...
+                if (i == _Demos.Count - 1)    // If last demo, close bracket ...
                 {
                     strOutput += "]";
                 }
