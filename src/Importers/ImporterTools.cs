@@ -1031,43 +1031,43 @@ internal class ImporterTools
                         if (bFound && publisher != null)
                         {
                             // Split into list and check for known values
-                            foreach (var item2 in new List<string>(item.UseFor.Split(',')))
+                            foreach (var useFor in item.UseFor.Split(','))
                             {
-                                if (item2 == trans.Assistant)
+                                if (useFor == trans.Assistant)
                                     publisher.SetCanUseFor(true, AssignmentType.Assistant);
 
-                                if (item2 == trans.BibleReading)
+                                if (useFor == trans.BibleReading)
                                     publisher.SetCanUseFor(true, AssignmentType.StudentBibleReading);
 
-                                if (item2 == trans.ConductorCBS)
+                                if (useFor == trans.ConductorCBS)
                                     publisher.SetCanUseFor(true, AssignmentType.ConductorCBS);
 
-                                if (item2 == trans.ReaderCBS)
+                                if (useFor == trans.ReaderCBS)
                                     publisher.SetCanUseFor(true, AssignmentType.ReaderCBS);
 
-                                if (item2 == trans.Chairman)
+                                if (useFor == trans.Chairman)
                                     publisher.SetCanUseFor(true, AssignmentType.Chairman);
 
                                 // The demonstration label grants two assignment types at once.
-                                if (item2 == trans.Demonstration)
+                                if (useFor == trans.Demonstration)
                                 {
                                     publisher.SetCanUseFor(true, AssignmentType.StudentDiscussion);
                                     publisher.SetCanUseFor(true, AssignmentType.Demonstration);
                                 }
 
-                                if (item2 == trans.Living)
+                                if (useFor == trans.Living)
                                     publisher.SetCanUseFor(true, AssignmentType.OCLMLiving);
 
-                                if (item2 == trans.Prayer)
+                                if (useFor == trans.Prayer)
                                     publisher.SetCanUseFor(true, AssignmentType.Prayer);
 
-                                if (item2 == trans.SpiritualGems)
+                                if (useFor == trans.SpiritualGems)
                                     publisher.SetCanUseFor(true, AssignmentType.OCLMGems);
 
-                                if (item2 == trans.Talk)
+                                if (useFor == trans.Talk)
                                     publisher.SetCanUseFor(true, AssignmentType.StudentTalk);
 
-                                if (item2 == trans.TreasuresTalk)
+                                if (useFor == trans.TreasuresTalk)
                                     publisher.SetCanUseFor(true, AssignmentType.OCLMTreasures);
                             }
                         }

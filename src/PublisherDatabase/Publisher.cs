@@ -20,7 +20,7 @@ namespace MSATools.PublisherDatabase
 		Assignments		_Assignments = new Assignments();
 		bool			_AssignedToCongregation;
 		bool			_AssignedToForeignLanguageGroup;
-		int				_GroudId;
+		int				_GroupId;
 		bool			_GroupOverseer;
 		bool			_GroupAssistant;
 		#endregion // Privates ...
@@ -33,7 +33,7 @@ namespace MSATools.PublisherDatabase
 		{
 			_AssignedToCongregation = true;
 			_AssignedToForeignLanguageGroup = false;
-			_GroudId = 0;
+			_GroupId = 0;
 			_GroupOverseer = false;
 			_GroupAssistant = false;
 		}
@@ -149,11 +149,11 @@ namespace MSATools.PublisherDatabase
 		{
 			get
 			{
-				return (_GroudId);
+				return (_GroupId);
 			}
 			set
 			{
-				_GroudId = value;
+				_GroupId = value;
 			}
 		}
 		public bool GroupOverseer
