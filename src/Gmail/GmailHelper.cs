@@ -60,7 +60,7 @@ internal class GmailHelper
             // access token.
             if (_userCredential.Token != null && _userCredential.Token.IsStale)
             {
-                bool b = _userCredential.RefreshTokenAsync(CancellationToken.None).Result;
+                _ = _userCredential.RefreshTokenAsync(CancellationToken.None).Result;
             }
 
             BaseClientService.Initializer initializer = new()

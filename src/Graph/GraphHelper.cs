@@ -134,9 +134,7 @@ namespace MSATools.Graph
             }
 
             // Returns only the first page of calendars; further pages are not followed here.
-            CalendarCollectionResponse? response = await _userClient.Me.Calendars.GetAsync();
-
-            return response;
+            return await _userClient.Me.Calendars.GetAsync();
         }
 
         public static async Task<Event?> AddEventToCalendar(string calendarId, Event oEvent)
@@ -147,8 +145,7 @@ namespace MSATools.Graph
             }
             // The calendar id selects which calendar receives the event; the created event comes
             // back with its assigned id.
-            Event? result=await _userClient.Me.Calendars[calendarId].Events.PostAsync(oEvent);
-            return result;
+            return await _userClient.Me.Calendars[calendarId].Events.PostAsync(oEvent);
         }
 
         public static async Task<bool> DeleteCalendarEvents(SettingsBase oSettings)

@@ -444,9 +444,7 @@ class Outlook
                 TimeZone = TimeZoneInfo.Local.Id
             };
 
-            DateTimeTimeZone? end = null;
-
-            end = new DateTimeTimeZone()
+            DateTimeTimeZone end = new()
             {
                 DateTime = dtBodyStart.AddMinutes(oEvent.GetEventDuration()).ToString("o"),
                 TimeZone = TimeZoneInfo.Local.Id
@@ -513,9 +511,7 @@ class Outlook
                 TimeZone = TimeZoneInfo.Local.Id
             };
 
-            DateTimeTimeZone? end = null;
-
-            end = new DateTimeTimeZone()
+            DateTimeTimeZone end = new()
             {
                 DateTime = dtBodyStart.AddMinutes(oEvent.GetEventDuration()).ToString("o"),
                 TimeZone = TimeZoneInfo.Local.Id
