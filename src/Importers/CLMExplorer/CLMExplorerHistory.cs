@@ -21,7 +21,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.Week 
         /// </summary>
-        [Name(("Date"))]
+        [Name("Date")]
         [Format(["dd/MM/yyyy", "d/MM/yyyy"])]
         public DateTime Date
         {
@@ -35,7 +35,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.Meeting 
         /// </summary>
-        [Name(("Meeting?"))]
+        [Name("Meeting?")]
         [BooleanTrueValues("Y", "y")]
         [BooleanFalseValues("N", "n")]
         public bool Meeting
@@ -49,7 +49,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.NumClasses 
         /// </summary>
-        [Name(("# Classes"))]
+        [Name("# Classes")]
         public int Classes
         {
             // An empty or non-numeric "# Classes" cell cannot convert to int, so the record is
@@ -60,7 +60,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.Chairman 
         /// </summary>
-        [Name(("Chairman"))]
+        [Name("Chairman")]
         public string Chairman
         {
             // The header name "Chairman" must match the file exactly, because CsvHelper binds
@@ -73,7 +73,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.AuxCounsellor1 
         /// </summary>
-        [Name(("AuxCounselor B"))]
+        [Name("AuxCounselor B")]
         public string AuxCounsellor1
         {
             // The column header is spelled "AuxCounselor B" while the property uses "Counsellor";
@@ -85,7 +85,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.AuxCounsellor2 
         /// </summary>
-        [Name(("AuxCounselor C"))]
+        [Name("AuxCounselor C")]
         public string AuxCounsellor2
         {
             // The letter suffix maps to a class: B feeds the first auxiliary counsellor and C the
@@ -97,7 +97,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.PrayerOpen 
         /// </summary>
-        [Name(("PrayerOpen"))]
+        [Name("PrayerOpen")]
         public string PrayerOpen
         {
             get => HistoryWeek.PrayerOpen;
@@ -106,7 +106,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.PrayerClose 
         /// </summary>
-        [Name(("PrayerClose"))]
+        [Name("PrayerClose")]
         public string PrayerClose
         {
             get => HistoryWeek.PrayerClose;
@@ -116,7 +116,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// HistoryWeek.CBSConductor 
         /// </summary>
-        [Name(("CBS"))]
+        [Name("CBS")]
         public string CBSConductor
         {
             // The file header "CBS" differs from the property name, so renaming the property does
@@ -139,7 +139,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First talk (item) name
         /// </summary>
-        [Name(("TreasuresTalk"))]
+        [Name("TreasuresTalk")]
         public string TreasuresTalkName 
         { 
             // TalkItems is indexed by the ITimeColIndex enum cast to int, so the array in
@@ -152,7 +152,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First talk (item) theme
         /// </summary>
-        [Name(("TreasuresTalk_Theme"))]
+        [Name("TreasuresTalk_Theme")]
         public string TreasuresTalkTheme { 
             // Name and Theme share one talk item, so the name and theme columns of the same talk
             // write to the same element.
@@ -162,7 +162,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second talk (item) name
         /// </summary>
-        [Name(("TreasuresDigging"))]
+        [Name("TreasuresDigging")]
         public string SpiritualGemsName 
         { 
             // The file's "TreasuresDigging" column fills the SpiritualGems talk slot; only its
@@ -174,7 +174,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First Living As Christian talk name
         /// </summary>
-        [Name(("LivingPart1"))]
+        [Name("LivingPart1")]
         public string LivingPart1Name
         {
             // The two Living parts use separate enum positions, so each needs its own name and
@@ -185,7 +185,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First Living As Christian talk theme
         /// </summary>
-        [Name(("LivingPart1_Theme"))]
+        [Name("LivingPart1_Theme")]
         public string LivingPart1Theme  
         { 
             get => HistoryWeek.TalkItems[(int)ITimeColIndex.LivingAsChristiansPart1].Theme;
@@ -195,7 +195,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second Living As Christian talk name
         /// </summary>
-        [Name(("LivingPart2"))]
+        [Name("LivingPart2")]
         public string LivingPart2Name 
         {
             get => HistoryWeek.TalkItems[(int)ITimeColIndex.LivingAsChristiansPart2].Name;
@@ -205,7 +205,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second Living As Christian talk theme
         /// </summary>
-        [Name(("LivingPart2_Theme"))]
+        [Name("LivingPart2_Theme")]
         public string LivingPart2Theme 
         {
             get => HistoryWeek.TalkItems[(int)ITimeColIndex.LivingAsChristiansPart2].Theme;
@@ -215,7 +215,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First Bible Reading student name
         /// </summary>
-        [Name(("BibleReading_A"))]
+        [Name("BibleReading_A")]
         public string BibleReadingClass1Name 
         {
             // StudentItems is indexed first by class, then by item, so suffix A means ClassI, B
@@ -227,7 +227,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second Bible Reading student name
         /// </summary>
-        [Name(("BibleReading_B"))]
+        [Name("BibleReading_B")]
         public string BibleReadingClass2Name 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.BibleReading].Name;
@@ -237,7 +237,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third Bible Reading student name
         /// </summary>
-        [Name(("BibleReading_C"))]
+        [Name("BibleReading_C")]
         public string BibleReadingClass3Name 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.BibleReading].Name;
@@ -247,7 +247,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// _Study_A: string   Bible Reading study number
         /// </summary>
-        [Name(("BibleReading_Study_A"))]
+        [Name("BibleReading_Study_A")]
         public string BibleReadingStudy 
         { 
             // Only the class A study number is read for each item and stored per item, not per
@@ -259,7 +259,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item description
         /// </summary>
-        [Name(("Apply1_Description"))]
+        [Name("Apply1_Description")]
         public string StudentItem1Description 
         {
             // Descriptions are stored once per student item and apply to every class, unlike
@@ -271,7 +271,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item description
         /// </summary>
-        [Name(("Apply2_Description"))]
+        [Name("Apply2_Description")]
         public string StudentItem2Description 
         { 
             get => HistoryWeek.StudentItemDescriptions[(int)IStudentItems.StudentPart2];
@@ -281,7 +281,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item description
         /// </summary>
-        [Name(("Apply3_Description"))]
+        [Name("Apply3_Description")]
         public string StudentItem3Description 
         { 
             get => HistoryWeek.StudentItemDescriptions[(int)IStudentItems.StudentPart3];
@@ -291,7 +291,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item description
         /// </summary>
-        [Name(("Apply4_Description"))]
+        [Name("Apply4_Description")]
         public string StudentItem4Description 
         {
             get => HistoryWeek.StudentItemDescriptions[(int)IStudentItems.StudentPart4];
@@ -301,7 +301,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item Class I student name
         /// </summary>
-        [Name(("Apply1_A"))]
+        [Name("Apply1_A")]
         public string StudentItem1Class1StudentName 
         {
             // For the fourth student item the same pattern holds: suffix selects the class index,
@@ -313,7 +313,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item Class II student name
         /// </summary>
-        [Name(("Apply1_B"))]
+        [Name("Apply1_B")]
         public string StudentItem1Class2StudentName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart1].Name;
@@ -323,7 +323,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item Class III student name
         /// </summary>
-        [Name(("Apply1_C"))]
+        [Name("Apply1_C")]
         public string StudentItem1Class3StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart1].Name;
@@ -333,7 +333,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item Class I assistant name
         /// </summary>
-        [Name(("Apply1_Asst_A"))]
+        [Name("Apply1_Asst_A")]
         public string StudentItem1Class1AssistantName 
         {
             // Assistant shares the element with Name, so the student and assistant of one part in
@@ -345,7 +345,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item Class II assistant name
         /// </summary>
-        [Name(("Apply1_Asst_B"))]
+        [Name("Apply1_Asst_B")]
         public string StudentItem1Class2AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart1].Assistant;
@@ -355,7 +355,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item Class III assistant name
         /// </summary>
-        [Name(("Apply1_Asst_C"))]
+        [Name("Apply1_Asst_C")]
         public string StudentItem1Class3AssistantName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart1].Assistant;
@@ -365,7 +365,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item Class I student name
         /// </summary>
-        [Name(("Apply2_A"))]
+        [Name("Apply2_A")]
         public string StudentItem2Class1StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassI][(int)IStudentItems.StudentPart2].Name;
@@ -375,7 +375,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item Class II student name
         /// </summary>
-        [Name(("Apply2_B"))]
+        [Name("Apply2_B")]
         public string StudentItem2Class2StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart2].Name;
@@ -386,7 +386,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item Class III student name
         /// </summary>
-        [Name(("Apply2_C"))]
+        [Name("Apply2_C")]
         public string StudentItem2Class3StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart2].Name;
@@ -397,7 +397,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item Class I assistant name
         /// </summary>
-        [Name(("Apply2_Asst_A"))]
+        [Name("Apply2_Asst_A")]
         public string StudentItem2Class1AssistantName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassI][(int)IStudentItems.StudentPart2].Assistant;
@@ -407,7 +407,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item Class II assistant name
         /// </summary>
-        [Name(("Apply2_Asst_B"))]
+        [Name("Apply2_Asst_B")]
         public string StudentItem2Class2AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart2].Assistant;
@@ -417,7 +417,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item Class III assistant name
         /// </summary>
-        [Name(("Apply2_Asst_C"))]
+        [Name("Apply2_Asst_C")]
         public string StudentItem2Class3AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart2].Assistant;
@@ -427,7 +427,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item Class I student name
         /// </summary>
-        [Name(("Apply3_A"))]
+        [Name("Apply3_A")]
         public string StudentItem3Class1StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassI][(int)IStudentItems.StudentPart3].Name;
@@ -437,7 +437,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item Class II student name
         /// </summary>
-        [Name(("Apply3_B"))]
+        [Name("Apply3_B")]
         public string StudentItem3Class2StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart3].Name;
@@ -447,7 +447,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item Class III student name
         /// </summary>
-        [Name(("Apply3_C"))]
+        [Name("Apply3_C")]
         public string StudentItem3Class3StudentName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart3].Name;
@@ -457,7 +457,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item Class I assistant name
         /// </summary>
-        [Name(("Apply3_Asst_A"))]  
+        [Name("Apply3_Asst_A")]  
         public string StudentItem3Class1AssistantName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassI][(int)IStudentItems.StudentPart3].Assistant;
@@ -467,7 +467,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item Class II assistant name
         /// </summary>
-        [Name(("Apply3_Asst_B"))]
+        [Name("Apply3_Asst_B")]
         public string StudentItem3Class2AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart3].Assistant;
@@ -477,7 +477,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item Class III assistant name
         /// </summary>
-        [Name(("Apply3_Asst_C"))]
+        [Name("Apply3_Asst_C")]
         public string StudentItem3Class3AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart3].Assistant;
@@ -487,7 +487,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item Class I student name
         /// </summary>
-        [Name(("Apply4_A"))]
+        [Name("Apply4_A")]
         public string StudentItem4Class1StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassI][(int)IStudentItems.StudentPart4].Name;
@@ -497,7 +497,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item Class II student name
         /// </summary>
-        [Name(("Apply4_B"))]
+        [Name("Apply4_B")]
         public string StudentItem4Class2StudentName 
         { 
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart4].Name;
@@ -507,7 +507,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item Class III student name
         /// </summary>
-        [Name(("Apply4_C"))]
+        [Name("Apply4_C")]
         public string StudentItem4Class3StudentName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart4].Name;
@@ -517,7 +517,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item Class I assistant name
         /// </summary>
-        [Name(("Apply4_Asst_A"))]
+        [Name("Apply4_Asst_A")]
         public string StudentItem4Class1AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassI][(int)IStudentItems.StudentPart4].Assistant;
@@ -527,7 +527,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item Class II assistant name
         /// </summary>
-        [Name(("Apply4_Asst_B"))]
+        [Name("Apply4_Asst_B")]
         public string StudentItem4Class2AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassII][(int)IStudentItems.StudentPart4].Assistant;
@@ -537,7 +537,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item Class III assistant name
         /// </summary>
-        [Name(("Apply4_Asst_C"))]
+        [Name("Apply4_Asst_C")]
         public string StudentItem4Class3AssistantName 
         {
             get => HistoryWeek.StudentItems[(int)IClassCount.ClassIII][(int)IStudentItems.StudentPart4].Assistant;
@@ -547,7 +547,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// First student item study number
         /// </summary>
-        [Name(("Apply1_Study_A"))]
+        [Name("Apply1_Study_A")]
         public string StudentItem1Study 
         {
             // Study numbers are kept as strings, so a blank cell stays empty instead of failing an
@@ -559,7 +559,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Second student item study number
         /// </summary>
-        [Name(("Apply2_Study_A"))]
+        [Name("Apply2_Study_A")]
         public string StudentItem2Study 
         { 
             get => HistoryWeek.StudentItemStudyNumbers[(int)IStudentItems.StudentPart2];
@@ -570,7 +570,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Third student item study number
         /// </summary>
-        [Name(("Apply3_Study_A"))]
+        [Name("Apply3_Study_A")]
         public string StudentItem3Study 
         {
             get => HistoryWeek.StudentItemStudyNumbers[(int)IStudentItems.StudentPart3];
@@ -580,7 +580,7 @@ namespace MSATools.Importers.CLMExplorer
         /// <summary>
         /// Fourth student item study number
         /// </summary>
-        [Name(("Apply4_Study_A"))]
+        [Name("Apply4_Study_A")]
         public string StudentItem4Study 
         { 
             get => HistoryWeek.StudentItemStudyNumbers[(int)IStudentItems.StudentPart4];
